@@ -35,7 +35,7 @@ public class ListObjManager : MonoBehaviour
     /// 往玩家或敌方卡组中放进去一个对象
     /// </summary>
     /// <param name="go"></param> 当前要放进去的卡
-    public void Push(GameObject go, bool play)
+    public void Push(GameObject go, bool play = true)
     {
         if (go.activeSelf == false) return;
         List<GameObject> list = new List<GameObject>();
@@ -188,7 +188,7 @@ public class ListObjManager : MonoBehaviour
     #endregion
     #region 卡片  卡组
 
-    public void LibPush(GameObject go, bool lib)
+    public void LibPush(GameObject go, bool lib = false)
     {
         if (go.activeSelf == false) return;
         List<GameObject> list = new List<GameObject>();

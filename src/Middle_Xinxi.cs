@@ -22,6 +22,7 @@ public class Middle_Xinxi : MonoBehaviour
     }
     private void OnEnable()
     {
+        StartCoroutine(ForplayTips());
     }
     IEnumerator ForplayTips()
     {
