@@ -229,7 +229,7 @@ public class CardShow : MonoBehaviour
     /// </summary>
     public void Deckdelet()
     {
-        if (store || !choose_state)
+        if (store || choose_state)
             return;
 
         SoundManager._instance.Play("按键1", new Vector3(0,0,0),"2D");

@@ -850,6 +850,30 @@ public class RotateCard : MonoBehaviour
     {
         Selectbox.SetActive(false);
     }
+    public void SelectBox_true()//确认提示：0为购买rc.cs，1为从卡组删除rc.cs
+    {
+        if (Selectbox_state == 0)
+        {
+            if (player.money < cs.money)
+            {
+                Xinxi_ui._instance.gameObject.SetActive(true);
+                Xinxi_ui._instance.text.text = "金币不足";
+                return;
+            }
+            player.money -= cs.money;
+            librarycreat(cs.cardid);
+            ItemInfo._instance.IteminfoDict[cs.cardid].num--;
+            steor.goods_id[cs.cardIndex] = -1;
+            steor.Zhengli();
+            Storecard_false();
+            ItemInfo._instance.SaveGame();
+        }
+        else if (Selectbox_state == 1)
+        {
+            cs.Delet();
+            SelectBox_false();
+        }
+    }
     public void Storecard_false()//关闭提示
     {
         Card_Show.transform.GetChild(1).GetComponent<Text>().text = "";

@@ -554,6 +554,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            foreach (var go in roots.ToArray()) MarkDestroyed(go);
             roots.Clear();
             behaviours.Clear();
             coroutines.Clear();
@@ -671,8 +672,8 @@ namespace UnityEngine
             Input.mousePosition = Vector3.zero;
         }
 
-        /// <summary>The active root objects, in their order.</summary>
-        public static GameObject[] Roots => Scene.roots.ToArray();
+        /// <summary>The scripts and UI components of the scene, in the order they were created.</summary>
+        public static MonoBehaviour[] Behaviours => Scene.behaviours.ToArray();
     }
 
     public static class Time
