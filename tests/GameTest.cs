@@ -72,14 +72,15 @@ public abstract class GameTest : IDisposable
         Wait(4);
     }
 
-    /// <summary>Drags a hand card to the mouse position and lets it go, then lets the effect play.</summary>
+    /// <summary>Drags a hand card to the mouse position and lets it go, then runs the frame in which it takes effect.</summary>
     protected void PlayCard(Mycard card, float mouseY = 0)
     {
         Input.mousePosition = new Vector3(0, mouseY, 0);
         card.buttondown();
         Host.Frame();
         card.buttonup();
-        Wait(2);
+        Host.Frame();
+        Host.Frame();
     }
 
     protected Mycard HandCard(int id) => rc.item.Select(c => c.GetComponent<Mycard>()).First(m => m.cardID == id);
