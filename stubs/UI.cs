@@ -28,7 +28,7 @@ namespace UnityEngine.UI
 
     public class RawImage : Graphic
     {
-        public Texture texture;
+        public Texture texture { get; set; }
     }
 
     public class Slider : MonoBehaviour

@@ -235,7 +235,8 @@ namespace UnityEngine
                                ?? Scene.FindMethod(mb.GetType(), methodName, 0);
                 if (m == null) continue;
                 received = true;
-                m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value });
+                try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value }); }
+                catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
             if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
