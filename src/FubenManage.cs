@@ -233,10 +233,6 @@ public class FubenManage : MonoBehaviour
             Xinxi_ui._instance.text.text = "请先选择一个副本";
             return;
         }
-        // The flag is set before the checks below, so it stays true even if one of them rejects
-        // the request.
-        fb.exchange = true;
-
         if (gu.Gkcompler[(fb.id)-1].compler[2] == false)
         {
             Xinxi_ui._instance.gameObject.SetActive(true);
@@ -255,6 +251,7 @@ public class FubenManage : MonoBehaviour
             Xinxi_ui._instance.text.text = "该关卡无法进行灵魂对换";
             return;
         }
+        fb.exchange = true;
         Ts_name.text = fb.Gkname + "(灵魂对换)" ;
         fb.dis = 0;
 
