@@ -123,11 +123,7 @@ namespace UnityEngine
             }
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopAllCoroutines()
-        {
-            foreach (var co in Scene.coroutines)
-                if (co.owner == this) co.done = true;
-        }
+        public void StopAllCoroutines() => Scene.StopCoroutines(this);
         public void Invoke(string methodName, float time)
         {
             Scene.invokes.Add(new Scene.Pending { owner = this, method = methodName, due = Time.time + time });
@@ -269,10 +265,9 @@ namespace UnityEngine
             Scene.Refresh(gameObject);
         }
 
-        List<Transform> Siblings => parentTransform != null ? parentTransform.children : null;
         public void SetSiblingIndex(int index)
         {
-            var list = Siblings;
+            var list = parentTransform?.children;
             if (list == null) return;
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
@@ -308,7 +303,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         object waitFor;
         float resumeAt;
         int yieldFrame;
@@ -317,7 +312,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal bool Ready()
@@ -326,36 +321,22 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return Time.time >= resumeAt;
                 case WaitUntil w: return w.predicate();
-                case Coroutine c: return c.done;
                 default: return Time.frameCount > yieldFrame;
             }
         }
 
         internal void Step()
         {
-            while (!done)
-            {
-                IEnumerator top = stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { done = true; Debug.LogException(e); return; }
-                if (!more)
-                {
-                    stack.Pop();
-                    if (stack.Count == 0) { done = true; return; }
-                    continue;
-                }
-                waitFor = top.Current;
-                yieldFrame = Time.frameCount;
-                if (waitFor is WaitForSeconds s) resumeAt = Time.time + s.seconds;
-                if (waitFor is IEnumerator nested) { stack.Push(nested); continue; }
-                return;
-            }
+            try { if (!routine.MoveNext()) done = true; }
+            catch (Exception e) { done = true; Debug.LogException(e); }
+            if (done) return;
+            waitFor = routine.Current;
+            yieldFrame = Time.frameCount;
+            if (waitFor is WaitForSeconds s) resumeAt = Time.time + s.seconds;
         }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -441,7 +422,7 @@ namespace UnityEngine
                     else
                     {
                         Sleep(mb);
-                        foreach (var co in coroutines) if (co.owner == mb) co.done = true;
+                        StopCoroutines(mb);
                     }
                 }
             }
@@ -495,9 +476,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     Sleep(mb);
-                    Call(mb, "OnDestroy");
-                    behaviours.Remove(mb);
-                    foreach (var co in coroutines) if (co.owner == mb) co.done = true;
+                    Forget(mb);
                 }
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
@@ -510,15 +489,22 @@ namespace UnityEngine
             foreach (var child in go.transform.children.ToArray()) MarkDestroyed(child.gameObject);
             foreach (var c in go.components)
             {
-                if (c is MonoBehaviour mb)
-                {
-                    Call(mb, "OnDestroy");
-                    behaviours.Remove(mb);
-                    foreach (var co in coroutines) if (co.owner == mb) co.done = true;
-                }
+                if (c is MonoBehaviour mb) Forget(mb);
                 c.destroyed = true;
             }
             go.destroyed = true;
+        }
+
+        static void Forget(MonoBehaviour mb)
+        {
+            Call(mb, "OnDestroy");
+            behaviours.Remove(mb);
+            StopCoroutines(mb);
+        }
+
+        internal static void StopCoroutines(MonoBehaviour mb)
+        {
+            foreach (var co in coroutines) if (co.owner == mb) co.done = true;
         }
 
         internal static void Frame()
