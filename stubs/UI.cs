@@ -89,7 +89,7 @@ namespace UnityEngine.UI
     {
         float offset;
         public RectTransform content;
-        public float horizontalNormalizedPosition;
+        public float horizontalNormalizedPosition { get; set; }
 
         float Overflow
         {
