@@ -317,8 +317,8 @@ public class CanvasManager : MonoBehaviour
         }
         else
         {
-            // Any index other than -1 leaves the shared backdrop shown.
-            Lishikazu.SetActive(true);
+            // The shared backdrop stays shown while either panel is open.
+            Lishikazu.SetActive(historyCard.activeSelf || DeckShow.activeSelf);
         }
     }
 
@@ -483,10 +483,6 @@ public class CanvasManager : MonoBehaviour
         {
             obj[i].SetActive(false);
         }
-
-        // This also stops every other coroutine on this component, including other pending hide
-        // delays.
-        StopAllCoroutines();
 
     }
 

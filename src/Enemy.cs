@@ -527,8 +527,8 @@ public class Enemy : MonoBehaviour
                 if (ps.id == 116 || ps.id == 117)
                 {
                     // This runs after mp has already increased, so the headroom is measured
-                    // against the new mp.
-                    ps.mpcount_enemy += Mathf.Clamp(damage, 0, mp_max - mp);
+                    // against the mp before the gain.
+                    ps.mpcount_enemy += Mathf.Clamp(damage, 0, mp_max - mp + damage);
                 }
             }
 
@@ -553,7 +553,7 @@ public class Enemy : MonoBehaviour
                 ps = Stateprefabe_obj[i].GetComponent<Player_State>();
                 if (ps.id == 117)
                 {
-                    ps.mpminuscount_enemy -= Mathf.Clamp(damage, 0, mp_max - mp);
+                    ps.mpminuscount_enemy -= Mathf.Clamp(damage, -mp, 0);
                 }
             }
             mp += damage;

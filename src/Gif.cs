@@ -24,6 +24,7 @@ public class Gif : MonoBehaviour
         //初始化byte数组，将Gif图片读取进来
         byte[] bytes = new byte[stream.Length];
         stream.Read(bytes, 0, (int)stream.Length);
+        stream.Close();
         //携程加载Gif图片，传递returnAction回调LoadGifHandler，指定滤波器模式和缠绕模式
         StartCoroutine(UniGif.GetTextureListCoroutine(bytes,
             LoadGifHandler,

@@ -49,7 +49,7 @@ public class Guanka_UI : MonoBehaviour
     }
     public void Gkup(int i)//下个卡副本
     {
-        if (Fblock[Fb + i])
+        if (Fb + i >= 0 && Fb + i < Fblock.Count && Fblock[Fb + i])
             return;
         fm.Show_null();
         if (i != 0)//续玩上个副本也要使用该函数置0i

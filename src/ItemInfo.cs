@@ -119,7 +119,7 @@ public class ItemInfo : MonoBehaviour
             if (s == strs[0])
                 continue;
             //剔除异常 ： 排除以*开头的字符串
-            if (s.Substring(0, 1) == "*")
+            if (s.Length == 0 || s.Substring(0, 1) == "*")
                 continue;
             //剔除异常 ： 排除\r
             if (s == "\r")
@@ -163,7 +163,8 @@ public class ItemInfo : MonoBehaviour
 
             plot item = new plot();
             //赋值
-            item.id = int.Parse(infos[0]);
+            if (!int.TryParse(infos[0], out item.id))
+                continue;
             item.icontent = infos[1];
 
             //添加到字典
@@ -237,6 +238,12 @@ public class ItemInfo : MonoBehaviour
     /// </summary>
     public void LoadGame(bool t)
     {
+        // The owned counts go back to the stock first and the loaded ones are taken off below, so a
+        // load without a save, or a second one, leaves the stock as it is.
+        for (int a = 0; a < rc.librarys.Count; a++)
+        {
+            IteminfoDict[rc.librarys[a].cardid].num += rc.librarys[a].num;
+        }
         //判断是否有存储文件 从文本中读取
         if (Application.platform == RuntimePlatform.Android)
         {
@@ -320,6 +327,7 @@ public class ItemInfo : MonoBehaviour
             pl.ex_max = save.ex_max;//
             pl.speed = (int)save.speed;//
             pl.mycard_num = save.mycard_num;// 最大能使用指定类型的卡数量
+            pl.mycardstart_num = save.mycardstart_num;//最大能使用的卡数量
             gm.layer25_num = save.layer25_num;// 循环斗技场25层次
             gm.layer26_num = save.layer26_num;// 循环斗技场26层次
             if (save.layer25_play == null)
@@ -453,16 +461,16 @@ public class ItemInfo : MonoBehaviour
         {
             file = File.Open(Application.dataPath + "/Resources/Bybin.txt", FileMode.Open);
         }
-        //反序列化
-        Save save = (Save)bf.Deserialize(file);
-
-        file.Close();
         try
         {
+            //反序列化
+            Save save = (Save)bf.Deserialize(file);
+            file.Close();
             SetGame(save,t);
         }
         catch (Exception e)
         {
+            file.Close();
             Xinxi_ui.SetActive(true);
             Xinxi_ui.GetComponent<Xinxi_ui>().text.text = "读档时出错:" + e.Message;
         }

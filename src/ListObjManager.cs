@@ -145,11 +145,12 @@ public class ListObjManager : MonoBehaviour
     }
     public GameObject effectPop(GameObject Effect, Vector2 v2)
     {
-        if (effectlist.Count > 0)
+        GameObject go = effectlist.Find(e => e.name == Effect.name + "(Clone)");
+        if (go != null)
         {
-            GameObject go = effectlist[0];
             go.SetActive(true);//将对象激活
-            effectlist.RemoveAt(0);//将它从容器中移除
+            effectlist.Remove(go);//将它从容器中移除
+            go.transform.position = v2;
             return go;
         }
 
@@ -180,7 +181,6 @@ public class ListObjManager : MonoBehaviour
         else
         {
             GameObject go = Instantiate(GoPrefab) as GameObject;
-            steorlist[index] = go;
             return go;
         }
 

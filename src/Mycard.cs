@@ -168,8 +168,9 @@ public class Mycard : MonoBehaviour
             Creat();
         if (!Play) return;
         // star 0 means the card has not been dealt yet. It is flipped face-down and moved once,
-        // and star 1 marks the move as started.
-        if (star == 0)
+        // and star 1 marks the move as started. A copy fades in where it is instead, and Creat
+        // sets star 1 when the fade ends.
+        if (star == 0 && !copy)
         {
             transform.localEulerAngles = new Vector3(-180, 180, 180);
             star = 1;

@@ -87,14 +87,14 @@ public class Player : MonoBehaviour
         if (mp_old != mp)
         {
             mp_old = Mathf.Lerp(mp_old, mp, Time.deltaTime);
-            playMphealthBar.fillAmount = mp / mp_max;
+            playMphealthBar.fillAmount = mp_old / mp_max;
         }
         if (GetHit_img.gameObject.activeInHierarchy)
         {
             GetHit_img.color = Color.Lerp(GetHit_img.color, Color.clear, Time.deltaTime);
 
-            // Hides the flash only once its alpha reaches exactly zero.
-            if (GetHit_img.color.a == 0)
+            // Hides the flash once its alpha has all but reached zero.
+            if (GetHit_img.color.a < 0.01f)
             {
                 GetHit_img.gameObject.SetActive(false);
             }
@@ -680,9 +680,8 @@ public class Player : MonoBehaviour
                 switch (ps.id)
                 {
                     case 117:
-                        // The drain is at or below zero, so clamping it to a minimum of 0 always
-                        // yields 0 and the counter does not change here.
-                        ps.mpminuscount_play -= Mathf.Clamp(damage, 0, mp_max - mp);
+                        // The counter grows by the mana actually drained, at most the mp left.
+                        ps.mpminuscount_play -= Mathf.Clamp(damage, -mp, 0);
                         break;
                 }
             }

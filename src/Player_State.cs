@@ -422,11 +422,9 @@ public class Player_State : MonoBehaviour
         {
             int add = 0;
             yield return new WaitUntil(() => mpminuscount_enemy >=3);
-            // Counts 2004 copies on the player's list, unlike the other enemy coroutines, which
-            // count the enemy's.
-            for (int i = 0; i < pl.State.Count; i++)
+            for (int i = 0; i < em.State.Count; i++)
             {
-                if (pl.State[i].id == 2004)
+                if (em.State[i].id == 2004)
                 {
                     add++;
                 }
@@ -496,8 +494,8 @@ public class Player_State : MonoBehaviour
                             iiid = Random.Range(2003, 2022);
                         }
                         // Both branches of the enemy-side 2022 trigger add the new status to the
-                        // player.
-                        pl.Stateperfab_creat(iiid, 1);
+                        // enemy.
+                        em.Stateperfab_creat(iiid, 1);
                         continue;
                     }
                     if (Random.Range(0, 2) == 0)
@@ -507,7 +505,7 @@ public class Player_State : MonoBehaviour
                         {
                             iiid = Random.Range(2001, 2022);
                         }
-                        pl.Stateperfab_creat(iiid, 1);
+                        em.Stateperfab_creat(iiid, 1);
                     }
                     continue;
                 case 3007:
@@ -535,7 +533,7 @@ public class Player_State : MonoBehaviour
                     // Status 903 also takes one stack from every 420 on the same side and lowers
                     // Wbreaks once for each.
                     case 903:
-                        for (int i = 0; i < pl.Stateprefabe_obj.Count; i++)
+                        for (int i = pl.Stateprefabe_obj.Count - 1; i >= 0; i--)
                         {
                             if (pl.Stateprefabe_obj[i].GetComponent<Player_State>().id == 420)
                             {
@@ -560,7 +558,7 @@ public class Player_State : MonoBehaviour
                 switch (id)
                 {
                     case 903:
-                        for (int i = 0; i < em.Stateprefabe_obj.Count; i++)
+                        for (int i = em.Stateprefabe_obj.Count - 1; i >= 0; i--)
                         {
                             if (em.Stateprefabe_obj[i].GetComponent<Player_State>().id == 420)
                             {

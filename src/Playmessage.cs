@@ -55,6 +55,7 @@ public class Playmessage : MonoBehaviour
             }
             player.DeckNumdown++;
             ItemInfo._instance.SaveGame();
+            SetId();
         }
         else
         {
@@ -68,6 +69,7 @@ public class Playmessage : MonoBehaviour
             }
             player.DeckNumup++;
             ItemInfo._instance.SaveGame();
+            SetId();
         }
     }
 }

@@ -39,8 +39,9 @@ public class PoleManage : MonoBehaviour
         if (num < plotArray.Length-1)
         {
             num++;
-            Protagonistname.text = plotArray[num].Split(':')[0];
-            Content.text = plotArray[num].Split(':')[1];
+            plotArray_counts = plotArray[num].Split(':');
+            Protagonistname.text = plotArray_counts[0];
+            Content.text = plotArray_counts.Length > 1 ? plotArray_counts[1] : "";
             return;
         }
         // Only plot 0 starts the stage after its last line; others just close the panel.

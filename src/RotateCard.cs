@@ -260,6 +260,7 @@ public class RotateCard : MonoBehaviour
         cc.rc = this;
         cc.copy = copy;
         cc.Initialize(a);
+        mycardnum();
         //删除对应的
         if (!copy)
         {
@@ -271,16 +272,13 @@ public class RotateCard : MonoBehaviour
             sorts();
         }
         
-        mycardnum();
-        
     }
     /// <summary>
-    /// Returns early only when the deck is empty and this is not a copy. A copy with id 0 still
-    /// reaches the random pick below, which would index an empty list.
+    /// Returns early when the deck is empty, unless this copies a given id.
     /// </summary>
     public void initID(int id,bool copy,int num,int notype=0)//按照牌的类型抽牌，若id为0则为随机；若num为1则为抽一张牌；🔗notype则不抽对应的牌类型
     {
-        if (Combatdeck.Count <= 0&&!copy)//检查手牌上限
+        if (Combatdeck.Count <= 0&&(!copy||id==0))//检查手牌上限
         {
             return;
         }
@@ -324,6 +322,7 @@ public class RotateCard : MonoBehaviour
             cc.Play = true;
             cc.copy = copy;
             cc.Initialize(id);
+            mycardnum();
             //删除对应的
             if(copy)
             {
@@ -336,7 +335,6 @@ public class RotateCard : MonoBehaviour
             sort();
                 }
 
-            mycardnum();
         }
     }
     /// <summary>
@@ -1076,7 +1074,7 @@ public class RotateCard : MonoBehaviour
         }
 
         chick = false;
-        cindex += step;
+        cindex += a;
     }
     //展示地图
     public void Map(int type)//生成图鉴可以选择类别，从而卡组排序

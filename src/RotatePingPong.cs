@@ -14,8 +14,8 @@ public class RotatePingPong : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        Vector3 deltaV3 = transform.rotation.eulerAngles;
-        // Limits are taken once, from the angle at Start; for y = 90 and Rotation = 20 the swing
+        Vector3 deltaV3 = transform.localEulerAngles;
+        // Limits are taken once, from the local angle at Start; for y = 90 and Rotation = 20 the swing
         // runs from 70 to 110.
         _startAngle = deltaV3.y-Rotation;
         _endAngle = deltaV3.y+Rotation;

@@ -40,7 +40,7 @@ public class Steor : MonoBehaviour
         {
             try
             {
-                if (ItemInfo._instance.IteminfoDict[i].target != 0&&ItemInfo._instance.IteminfoDict[i].num>0 && int.Parse( SetMoney(ItemInfo._instance.IteminfoDict[i].id))<=pl[Mathf.Clamp(player.Lv,0, 10)-1])
+                if (ItemInfo._instance.IteminfoDict[i].target != 0&&ItemInfo._instance.IteminfoDict[i].num>0 && int.Parse( SetMoney(ItemInfo._instance.IteminfoDict[i].id))<=pl[Mathf.Clamp(player.Lv,1, 10)-1])
                 {
                     // Each eligible item gets the cumulative range (scope_min, scope_max], with
                     // width target * num. Weights 2*3 and 1*4 give the ranges (0,6] and (6,10].
@@ -104,7 +104,7 @@ public class Steor : MonoBehaviour
                 // uses it to test validity; the offer itself comes from the weighted pick.
                 int id = UnityEngine.Random.Range(1, 1000);
                 id = SetId(id);
-                while (id == 0 || id == -1 || (id > 0 && int.Parse(SetMoney(id)) > pl[Mathf.Clamp(player.Lv, 0, 10) - 1]))
+                while (id == 0 || id == -1 || (id > 0 && int.Parse(SetMoney(id)) > pl[Mathf.Clamp(player.Lv, 1, 10) - 1]))
                 {
                     id = UnityEngine.Random.Range(1, 1000);
                     id = SetId(id);

@@ -45,14 +45,16 @@ public class Xinxi_ui : MonoBehaviour
         {
             time+= Time.deltaTime;
 
-            // Other messages hide after 2.5 s, and the timer is reset for the next time they are
-            // shown.
+            // Other messages hide after 2.5 s, and the timer and alpha are reset for the next time
+            // they are shown.
             if (time > 1f/0.4f)
             {
                 time = 0;
                 text.color= new Color(255, 255, 255, 0);
                 img.color = new Color(255f, 255f, 255f, 0f);
+                ColorAlpha = 0;
                 gameObject.SetActive(false);
+                return;
             }
             // Alpha falls while above 0.95 and rises once it reaches 0.5. It changes at 0.5 per
             // second in either direction.

@@ -49,6 +49,8 @@ public class JobTests : GameTest
     public void Menu_panels_slide_in_and_out()
     {
         NewGame();
+        cm.ButtonUp(1);
+        Host.Frame();
         cm.UsualLeft(true);
         Wait(2);
         Assert.True(cm.UsualLeft_UI.activeSelf);
@@ -133,6 +135,12 @@ public class JobTests : GameTest
         Assert.Empty(rc.cardDeck2);
         Assert.Equal(8, rc.librarys[0].ducknum);
         Assert.Empty(Names(rc.co1.transform));
+        // a filtered page that ran past step: the next page starts after it
+        rc.cardDeck3.AddRange(new[] { 1, 1, 301, 1, 1, 301, 1, 1 });
+        rc.cardDeck(3, 3);
+        rc.sr1.verticalNormalizedPosition = 0;
+        Host.Frame();
+        Assert.Equal(new[] { "火球", "火球" }, Names(rc.co1.transform));
         NoErrors();
     }
 
@@ -260,6 +268,8 @@ public class JobTests : GameTest
         FubenManage fm = Get<FubenManage>();
         gu.Gkup(1);
         Assert.Equal(0, gu.Fb);
+        gu.Gkup(-1);
+        Assert.Equal(0, gu.Fb);
         Get<Fuben_Button>(1).Btndown();
         Assert.Equal("村庄深处", fm.Fuben_name.text);
         fm.Ts_goto(0);
@@ -322,6 +332,9 @@ public class JobTests : GameTest
         Assert.True(cm.DeckShow.activeSelf);
         Assert.False(cm.historyCard.activeSelf);
         Assert.Equal(rc.Combatdeck.Count, Names(cm.Deckshowcos).Length);
+        cm.HistorycardShow(0);
+        Assert.False(cm.DeckShow.activeSelf || cm.Lishikazu.activeSelf);
+        cm.HistorycardShow(0);
         cm.HistorycardShow(-1);
         Assert.False(cm.Lishikazu.activeSelf);
         Assert.Empty(Names(cm.Deckshowcos));
@@ -420,6 +433,19 @@ public class JobTests : GameTest
         Assert.True(cm.CombatDown_UI.activeSelf);
         Assert.Equal(5, rc.item.Count);
         NoErrors();
+
+        // both tables ending in a newline, and a story line without a colon
+        File.AppendAllText(Path.Combine(dataPath, "Resources", "ItemInfo.txt"), "\n");
+        File.AppendAllText(Path.Combine(dataPath, "Resources", "Plot.txt"), "\n2,村长:你好|沉默\n");
+        Host.Reset();
+        MainScene.Build();
+        Host.Frame();
+        Assert.Equal(9, ItemInfo._instance.IteminfoDict.Count);
+        PoleManage._instance.cidian(2);
+        PoleManage._instance.Get();
+        Assert.Equal("沉默", PoleManage._instance.Protagonistname.text);
+        Assert.Equal("", PoleManage._instance.Content.text);
+        NoErrors();
     }
 
     [Fact]
@@ -475,6 +501,13 @@ public class JobTests : GameTest
         Assert.InRange(y, -20, 20);
         Wait(1);
         Assert.NotEqual(y, title.localEulerAngles.y);
+        GameObject turned = new GameObject("Turned");
+        turned.transform.localEulerAngles = new Vector3(0, 90, 0);
+        GameObject swing = new GameObject("Swing");
+        swing.transform.SetParent(turned.transform, false);
+        swing.AddComponent<RotatePingPong>();
+        Wait(1);
+        Assert.InRange(swing.transform.localEulerAngles.y, -20, 20);
         Assert.Equal(0.05f, cm.StartMiddle_img.GetComponent<Image>().alphaHitTestMinimumThreshold);
         cm.UpdateLog.GetComponent<UI_Anim>().Active();
         Assert.False(cm.UpdateLog.activeSelf);
@@ -495,6 +528,11 @@ public class JobTests : GameTest
         Wait(1.5f);
         Assert.False(effect.activeSelf);
         Assert.Contains(effect, ListObjManager._instance.effectlist);
+        // another effect is not the pooled one; the pooled one comes back where it is asked for
+        Assert.NotSame(effect, ListObjManager._instance.effectPop(new GameObject("Death"), new Vector2(5, 6)));
+        Attackeffict.instance.EffectCreat(0, new Vector3(7, 8, 0));
+        Assert.True(effect.activeSelf);
+        Assert.Equal(new Vector3(7, 8, 0), effect.transform.position);
         NoErrors();
     }
 }

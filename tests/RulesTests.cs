@@ -145,6 +145,67 @@ public class RulesTests : GameTest
     }
 
     [Fact]
+    public void Mana_counters_of_117_and_the_enemy_side_2004_and_2022()
+    {
+        NewGame();
+        StartStage();
+        Enemy e = GameManager.Enemycs;
+        pl.Stateperfab_creat(117, 1);
+        pl.mp = 2;
+        pl.Mp_update(-5);
+        Assert.Equal(2, Icon(pl.Stateprefabe_obj, 117).mpminuscount_play);  // only the mana there was
+
+        e.hp_max = e.hp = 50;
+        e.Stateperfab_creat(117, 1);
+        Player_State counter = Icon(e.Stateprefabe_obj, 117);
+        e.mp = e.mp_max - 1;
+        e.Mp_update(2);
+        Assert.Equal(1, counter.mpcount_enemy);  // only the mana gained
+        e.mp = 2;
+        e.Mp_update(-1);
+        Assert.Equal(1, counter.mpminuscount_enemy);
+        // the third mana lost hits the enemy for 6, once more for each 2004 it holds
+        e.Stateperfab_creat(2004, 1);
+        e.mp = 2;
+        e.Mp_update(-2);
+        Wait(0.5f);
+        Assert.Equal(38, e.hp);
+
+        // the enemy's 2022 adds its random state to the enemy each round
+        e.enemyname = "魔王";
+        e.Stateperfab_creat(2022, 1, 1);
+        int mine = pl.State.Count, its = e.State.Count;
+        gm.roundnum_enemy++;
+        Wait(0.1f);
+        Assert.Equal(mine, pl.State.Count);
+        Assert.Equal(its + 1, e.State.Count);
+        NoErrors();
+    }
+
+    [Fact]
+    public void Draws_by_type_and_id_lay_out_the_new_card_and_copies_fade_in()
+    {
+        NewGame();
+        StartStage();
+        rc.Combatdeck.AddRange(new[] { 301, 201 });
+        rc.initType(3, false);
+        Assert.Equal(rc.item.Count, pl.mycard);
+        Assert.Equal(rc.width * (rc.item.Count - 1) / 2f, cm.card_pos.localPosition.x);
+        rc.initID(201, false, 1);
+        Assert.Equal(rc.width * (rc.item.Count - 1) / 2f, cm.card_pos.localPosition.x);
+
+        rc.initID(1, true, 1);
+        Mycard copy = rc.item.Last().GetComponent<Mycard>();
+        Wait(3);
+        Assert.Same(copy.lm[0], copy.GetComponent<Image>().material);
+        rc.Combatdeck.Clear();
+        int hand = rc.item.Count;
+        rc.initID(0, true, 1);
+        Assert.Equal(hand, rc.item.Count);
+        NoErrors();
+    }
+
+    [Fact]
     public void Stacking_states_share_one_icon_others_get_a_new_one_and_Num0_removes_them()
     {
         NewGame();
@@ -261,6 +322,10 @@ public class RulesTests : GameTest
         Assert.Equal(new[] { 101, 201, 601, 901 }, steor.probabilityList.Select(p => p.id));
         Assert.Equal(new[] { 0, 3, 18, 24 }, steor.probabilityList.Select(p => p.scope_min));
         Assert.Equal(new[] { 3, 18, 24, 32 }, steor.probabilityList.Select(p => p.scope_max));
+        pl.Lv = 0;  // a save's default level has Lv 1's cap
+        steor.probabilityList.Clear();
+        steor.probabilityList_Creat();
+        Assert.Equal(new[] { 101, 201, 601, 901 }, steor.probabilityList.Select(p => p.id));
 
         pl.Lv = 3;  // cap 150
         steor.probabilityList.Clear();
@@ -296,6 +361,7 @@ public class RulesTests : GameTest
         Assert.Equal(80, pl.money);
         Assert.Equal(6, steor.cos.childCount);
         Assert.All(steor.goods_id, id => Assert.Contains(id, steor.probabilityList.Select(p => p.id)));
+        Assert.All(rc.Lom.steorlist, Assert.Null);  // the shelf cards are out of their slots
         Host.Frame();
 
         // buying with too little money: refused, nothing changes
@@ -512,44 +578,54 @@ public class RulesTests : GameTest
         NewGame();
         ItemInfo ii = ItemInfo._instance;
         Assert.False(cm.UsualMiddle_UI.activeSelf);
+        int stock201 = Dict[201].num, stock901 = Dict[901].num;
 
         ii.LoadGame(false);
         Assert.True(MsgShown);
         Assert.Equal("未发现存档！", Msg);
         Assert.False(cm.UsualMiddle_UI.activeSelf);
         Assert.Equal(500, pl.money);
+        Assert.Equal(stock901, Dict[901].num);
 
         List<int> deck1 = rc.cardDeck1.ToList();
         Gu.Gkcompler[0].compler[0] = true;
         Gu.Gklock[0].Gklock[1] = false;
         pl.money = 321;
+        int cards = pl.mycardstart_num;
         ii.SaveGame();
         Assert.True(File.Exists(SavePath));
 
         pl.money = 1;
         pl.Lv = 7;
         pl.ex = 3;
+        pl.mycardstart_num += 2;
         rc.cardDeck1.Clear();
         rc.cardDeck2.Add(1);
         rc.librarys.RemoveAt(1);
         Gu.Gkcompler[0].compler[0] = false;
         Gu.Gklock[0].Gklock[1] = true;
-        int stock201 = Dict[201].num, stock901 = Dict[901].num;
 
         ii.LoadGame(false);
         Assert.Equal(321, pl.money);
         Assert.Equal(1, pl.Lv);
         Assert.Equal(0, pl.ex);
+        Assert.Equal(cards, pl.mycardstart_num);
         Assert.Equal(deck1, rc.cardDeck1);
         Assert.Empty(rc.cardDeck2);
         Assert.Equal(new[] { 1, 201, 301, 601, 901 }, rc.librarys.Select(l => l.cardid));
         Assert.True(Gu.Gkcompler[0].compler[0]);
         Assert.False(Gu.Gklock[0].Gklock[1]);
         Assert.True(cm.UsualMiddle_UI.activeSelf);
-        // owned counts come off the shop stock
+        // owned counts come off the shop stock, once however often the game is loaded
         Assert.Equal(stock201 - 1, Dict[201].num);
-        Assert.Equal(stock901 - 2, Dict[901].num);
+        Assert.Equal(stock901, Dict[901].num);
+        ii.LoadGame(false);
+        Assert.Equal(stock201 - 1, Dict[201].num);
         Assert.DoesNotContain("读档", Msg);
+
+        File.WriteAllText(SavePath, "not a save");
+        ii.LoadGame(false);
+        Assert.StartsWith("读档时出错:", Msg);
         NoErrors();
     }
 
