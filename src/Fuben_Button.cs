@@ -41,12 +41,11 @@ public class Fuben_Button : MonoBehaviour
         // Rebuilt from EnemyList on every start, so changes made to the combat list never reach
         // EnemyList.
         EnemyList_Combat.Clear();
-        Fuben_Button fb = this;
         for (int i = 0; i < EnemyList.Count; i++)
         {
             EnemyList_Combat.Add(EnemyList[i]);
         }
-        cm.Gk_goto(fb);
+        cm.Gk_goto(this);
     }
     public void Btndown()
     {

@@ -180,8 +180,7 @@ public class ListObjManager : MonoBehaviour
         }
         else
         {
-            GameObject go = Instantiate(GoPrefab) as GameObject;
-            return go;
+            return Instantiate(GoPrefab);
         }
 
     }

@@ -39,7 +39,7 @@ public class Player : MonoBehaviour
 
     public List<State_num> State;
     public List<int> State_Start;
-    public System.Collections.Generic.List<int> MowangList = new System.Collections.Generic.List<int>();
+    public List<int> MowangList = new List<int>();
     public List<GameObject> Stateprefabe_obj;
     public Text hp_txt, mp_txt, ex_txt, Lv_txt;
     public Image playHphealthBar, playMphealthBar, playExhealthBar,GetHit_img;
@@ -325,7 +325,7 @@ public class Player : MonoBehaviour
                     case 121:
                         if (player == false)
                         {
-                            if ((bool)Enemycs)
+                            if (Enemycs)
                             {
                                 Enemycs.Stateprefabe_obj[i].GetComponent<Player_State>().damagecount_enemy += damage;
                             }
@@ -335,7 +335,7 @@ public class Player : MonoBehaviour
                     case 140:
                         if (player == false)
                         {
-                            if ((bool)Enemycs)
+                            if (Enemycs)
                             {
                                 Enemycs.Stateprefabe_obj[i].GetComponent<Player_State>().damagecount_enemy += damage;
 
@@ -351,7 +351,7 @@ public class Player : MonoBehaviour
                     case 145:
                         if (player == false)
                         {
-                            if ((bool)Enemycs)
+                            if (Enemycs)
                             {
                                 Enemycs.Stateprefabe_obj[i].GetComponent<Player_State>().damagecount_enemy += damage;
 
